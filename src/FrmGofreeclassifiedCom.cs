@@ -1,8 +1,6 @@
 using Mapster;
-using Microsoft.Web.WebView2.Core.DevToolsProtocolExtension.DOM;
 using Newtonsoft.Json;
 using Obsalin.Base;
-using Obsalin.Properties;
 using Obsalin.Shared;
 using Obsalin.Version1.Base;
 using Sunny.UI;
@@ -18,6 +16,45 @@ namespace Obsalin
 {
     public partial class FrmGofreeclassifiedCom : FrmWithCallBack
     {
+        public FrmGofreeclassifiedCom(AppSession session)
+        {
+            InitializeComponent();
+            Session = session;
+            Result = new LeadResult(session);
+            Browser = new Browser(webView);
+            Driver = new Driver(Browser);
+            Text = ToolName;
+        }
+
+        private async void FrmGofreeclassifiedCom_Load(object sender, EventArgs e)
+        {
+            await webView.EnsureCoreWebView2Async();
+        }
+
+        private async void BtnStart_Click(object sender, EventArgs e)
+        {
+            BtnStart.Enabled = false;
+            Session.IsProcessing = true;
+            timerSaveSetting.Enabled = true;
+            await StartScrapeSub();
+            BtnStart.Enabled = true;
+        }
+
+        private void BtnStop_Click(object sender, EventArgs e)
+        {
+            StopScrape();
+        }
+
+        private void BtnSetting_Click(object sender, EventArgs e)
+        {
+            new FrmGofreeclassifiedComSetting(Session).ShowDialog(this);
+        }
+
+        private void TimerSaveSetting_Tick(object sender, EventArgs e)
+        {
+            SaveSession(false);
+        }
+
         public async Task StartScrapeSub()
         {
             int step = 0;
@@ -104,7 +141,7 @@ namespace Obsalin
                             HtmlElement h3Element = await Driver.FindElementSafe(Module1.SERT("ᎣᎣᏨᏥᏺᏗᏌᏥᏨᎱᎫ\u13FFᏩᏠᏠᏩ\u13FEᎫᏑᎣᎣᏨᏥᏺᏗᏌᏯᏠᏭ\u13FF\u13FFᎱᎫᏢᏭᏡᏩᎫᏑ", 237769612), true);
                             if (h3Element != null)
                             {
-                                Lead1.Name = await h3Element.EvaluateFunctionAsync<string>("Name", h3Element);
+                                Lead1.Name = await h3Element.EvaluateFunctionAsync<string>("e => e.textContent", h3Element);
                             }
 
                             step = 11;
@@ -147,7 +184,7 @@ namespace Obsalin
                             HtmlElement websiteElement = await Driver.FindElementSafe("div.more-info ul li div:not(.gaa-back-item)", true);
                             if (websiteElement != null)
                             {
-                                Lead1.Website = await websiteElement.EvaluateFunctionAsync<string>("Name", websiteElement);
+                                Lead1.Website = await websiteElement.EvaluateFunctionAsync<string>("e => e.textContent", websiteElement);
                             }
 
                             HtmlElement emailElement = await Driver.FindElementSafe(Module1.SERT("", 1942262152), true);

@@ -89,6 +89,34 @@ namespace Obsalin
             if (SdhInit) SetFilterPhoneInitial();
         }
 
+        private void Username_TextChanged(object sender, EventArgs e)
+        {
+            Session.Config.Username = Username.Text;
+        }
+
+        private void Password_TextChanged(object sender, EventArgs e)
+        {
+            Session.Config.Password = string.IsNullOrEmpty(Password.Text) ? "" : Password.Text.EncryptRSA("SafeVnStreamRSA".SERT(524793460));
+        }
+
+        private void Interval_TextChanged(object sender, EventArgs e)
+        {
+            var cfg = Session.Config;
+            cfg.IntervalListMin = ToInt(IntervalListMin.Text, cfg.IntervalListMin);
+            cfg.IntervalListMax = ToInt(IntervalListMax.Text, cfg.IntervalListMax);
+            cfg.IntervalNextPageMin = ToInt(IntervalNextPageMin.Text, cfg.IntervalNextPageMin);
+            cfg.IntervalNextPageMax = ToInt(IntervalNextPageMax.Text, cfg.IntervalNextPageMax);
+            cfg.IntervalDetailMin = ToInt(IntervalDetailMin.Text, cfg.IntervalDetailMin);
+            cfg.IntervalDetailMax = ToInt(IntervalDetailMax.Text, cfg.IntervalDetailMax);
+        }
+
+        private static int ToInt(string text, int current) => int.TryParse(text, out var value) ? value : current;
+
+        private void FilterUrls_TextChanged(object sender, EventArgs e)
+        {
+            Session.Config.FilterUrls = FilterUrls.Text;
+        }
+
         public void SetCfg(AppSettings cfg)
         {
             Username.Text = cfg.Username;
