@@ -32,13 +32,11 @@ namespace Microsoft.Web.WebView2.Core
     public class CoreWebView2
     {
         internal IDocument Document { get; private set; }
-        public string Source { get; private set; } = "about:blank";
         public event EventHandler<CoreWebView2NavigationCompletedEventArgs> NavigationCompleted;
 
         public void Navigate(string uri)
         {
             if (!Uri.TryCreate(uri, UriKind.Absolute, out var address)) throw new ArgumentException("Value does not fall within the expected range.", nameof(uri));
-            Source = uri;
             Load(address);
         }
 
