@@ -170,7 +170,7 @@ namespace Obsalin
                                 Lead1.City = Lead1.City.ReplaceByEmpty(Module1.SERT("", 78328934)).ReplaceFirst(Module1.SERT("ퟸ", 1086576596), "").TrimStart().TrimEnd();
                             }
 
-                            await Browser.NavigateAndWaitAsync(link, 30000);
+                            if (!string.IsNullOrEmpty(link)) await Browser.NavigateAndWaitAsync(link, 30000);
                             await Task.Delay(3000);
 
                             step = 10;

@@ -13,7 +13,6 @@ namespace Obsalin.Base
 
         public async Task NavigateAndWaitAsync(string url, int timeout)
         {
-            if (string.IsNullOrEmpty(url)) return;
             var completed = new TaskCompletionSource<bool>();
             EventHandler<CoreWebView2NavigationCompletedEventArgs> handler = (sender, e) => completed.TrySetResult(e.IsSuccess);
             WebView.CoreWebView2.NavigationCompleted += handler;
