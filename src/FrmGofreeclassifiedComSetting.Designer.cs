@@ -48,7 +48,7 @@ namespace Obsalin
             LblFilterUrls = new UILabel { Location = new Point(20, 135), AutoSize = true };
             FilterUrls = new UITextBox { Location = new Point(20, 160), Size = new Size(370, 130), Multiline = true, ScrollBars = ScrollBars.Vertical };
 
-            Load += FrmZooplaCoUkSetting_Load;
+            Load += FrmGofreeclassifiedComSetting_Load;
             PhoneFormat.SelectedIndexChanged += PhoneFormat_SelectedIndexChanged;
             BtnReset.Click += BtnReset_Click;
             IsSaveOnlyHasPhone.CheckedChanged += IsSaveOnlyHasPhone_CheckedChanged;
