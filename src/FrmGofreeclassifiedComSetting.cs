@@ -47,8 +47,6 @@ namespace Obsalin
 
         public FrmGofreeclassifiedComSetting(AppSession session)
         {
-            components = null;
-
             InitializeComponent();
 
             Session = session;
@@ -174,7 +172,7 @@ namespace Obsalin
             string result = "";
             try
             {
-                FilterPhoneInitial.Text = (FilterPhoneInitial.Text.Replace("\uD914".SERT(1562564915), ""));
+                FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace("\uD914".SERT(1562564915), "");
                 Session.Config.FilterPhoneInitial = FilterPhoneInitial.Text;
                 if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
                 {
