@@ -11,177 +11,133 @@ public class AppSession
 {
 	public string Code
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public string Name
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public string LastProcess
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public string SearchKeyword
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public string Category
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public int TargetLimit
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public bool IsDebug
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public bool IsLoadImage
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public int Page
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public int ScrollKe
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public bool IsProcessing
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public bool IsStopScroll
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public AppSettings Config
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public List<LeadTarget> Targets
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public List<Lead> Results
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public List<Log> Logs
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public List<string> ListIds
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public List<string> ListIdsStr
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public int JmlInsert
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public int JmlUpdate
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public int JmlIgnored
 	{
-		
 		get;
-		
 		set;
 	}
 
 	public DateTime LastUpdate
 	{
-		
 		get;
-		
 		set;
 	}
 
